@@ -1,0 +1,33 @@
+using UnityEngine;
+
+[RequireComponent(typeof(BoxCollider))]
+public class PollutionVolume : MonoBehaviour
+{
+  /// <summary>
+  /// Pollution strength in the range 0 to 1.
+  /// </summary>
+  [field: Header("Make sure to set layer to player")]
+  [field:SerializeField, Range(0, 1)]
+  public float AirPollution { get; private set; } = 1;
+
+  private bool playerInside;
+
+  /// <summary>
+  /// Only one receiver is tracked; a second enter before an exit is logged and ignored.
+  /// </summary>
+  private void OnTriggerEnter(Collider other) {
+    if (!playerInside) {
+      // The entering collider must carry an IPollutionReceiver.
+      other.GetComponent<IPollutionReceiver>().AddVolume(this);
+      playerInside = true;
+    } else {
+      Debug.Log("Pollution Volume enter triggered twice");
+    }
+    
+  }
+
+  private void OnTriggerExit(Collider other) {
+    playerInside = false;
+    other.GetComponent<IPollutionReceiver>().RemoveVolume(this);
+  }
+}
