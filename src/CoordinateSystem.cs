@@ -7,10 +7,10 @@ public class CoordinateSystem : ScriptableObject
     [SerializeField]
     private float positionMultiplier = 0.001f;
     [SerializeField]
-    private Vector2 originOffset = new Vector2(-22.5f, 127);
+    private Vector2 originOffset = new Vector2(127, -22.5f);
     
     /// <summary>
-    /// Maps world x/z to longitude/latitude: with the defaults, z = 1000 gives 127 + 1 = 128 N.
+    /// Maps world x/z to longitude/latitude: with the defaults, z = 1000 gives -22.5 + 1 = 21.5 S.
     /// </summary>
     public string WorldPositionToGPS(Vector3 worldPosition)
     {
@@ -23,9 +23,9 @@ public class CoordinateSystem : ScriptableObject
     private string ConvertDecimalDegrees(double decimaldegrees)
     {
         // Rounds to whole seconds first, so 1.9999 degrees becomes 2°00'00" and never 1°59'60".
-        int seconds = (int)Math.Round(decimaldegrees * 3600.0);
+        int seconds = (int)Math.Round(Math.Abs(decimaldegrees) * 3600.0);
         int degrees = seconds / 3600;
-        // Only the degrees keep the sign; the hemisphere letter carries the direction.
+        // No part keeps the sign; the hemisphere letter carries the direction.
         seconds = Math.Abs(seconds % 3600);
         int minutes = seconds / 60;
         seconds %= 60;

@@ -61,8 +61,8 @@ public class PlayerAudio : MonoBehaviour
 
       // Play stepping sound while running
       horizVel.y = 0;
-      // Both horizontal axes must be nonzero, so moving purely along world X or Z plays no steps.
-      if (horizVel.x != 0 && horizVel.z != 0) {
+      // Any horizontal movement steps, including moving purely along world X or Z.
+      if (horizVel.x != 0 || horizVel.z != 0) {
         nextStepDelay -= Time.deltaTime;
         if (nextStepDelay < 0) {
 

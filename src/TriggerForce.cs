@@ -21,7 +21,7 @@ public class TriggerForce : MonoBehaviour
         {
             // Pushes along this trigger's forward direction every physics step while a body stays
             // inside.
-            other.attachedRigidbody.AddForceAtPosition(transform.forward * magnitude, -other.attachedRigidbody.ClosestPointOnBounds(transform.position));
+            other.attachedRigidbody.AddForceAtPosition(transform.forward * magnitude, other.attachedRigidbody.ClosestPointOnBounds(transform.position));
         }
     }
 

@@ -38,8 +38,8 @@ public class Wind : MonoBehaviour
 
     void Start()
     {
-        // Only direction is initialized here; turbulence is used without an Init call.
         direction.Init();
+        turbulence.Init();
         dustVelocity = dustParticles.velocityOverLifetime;
         foreach (var affectedBody in affectedBodies)
         {

@@ -81,14 +81,15 @@ namespace Airship {
                         // Exact equality holds because ModRestingAltitude clamps to this same
                         // limit with Mathf.Min.
                         if (balloon.RestAltitude == maximumAltitude) {
-                            // Stops drawing power while pinned at the ceiling; SetThrottle
-                            // restores the rate on the next lever change.
+                            // Stops drawing power while pinned at the ceiling; the rate comes back
+                            // when raising resumes.
                             energyConsumptionRate = 0;
                             state = States.IncreasingLiftHitMaxAltitude;
                         }
                         break;
                     case States.IncreasingLiftHitMaxAltitude:
                         if (balloon.RestAltitude < maximumAltitude) {
+                            energyConsumptionRate = energyConsumptionCurve.Evaluate(throttle);
                             state = States.IncreasingLift;
                         }
                         break;

@@ -41,13 +41,11 @@ namespace Airship {
             }
         }
 
-        /// <summary>
-        /// Unlike Damage, this does not check the current state, so repairing an undamaged part
-        /// still raises OnRepaired.
-        /// </summary>
         public virtual void Repair() {
-            IsDamaged = false;
-            OnRepaired?.Invoke(this);
+            if (IsDamaged) {
+                IsDamaged = false;
+                OnRepaired?.Invoke(this);
+            }
         }
 
         public override void PutInSlot(ItemSlot slot) {

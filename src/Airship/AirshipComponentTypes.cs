@@ -1,0 +1,6 @@
+namespace Airship
+{
+    public enum AirshipComponentTypes
+    {
+    }
+}

@@ -1,0 +1,4 @@
+public struct DamageData
+{
+    public float Amount;
+}

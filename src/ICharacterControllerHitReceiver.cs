@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ICharacterControllerHitReceiver
+{
+    void OnHit(ControllerColliderHit hit);
+}

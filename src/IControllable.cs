@@ -1,0 +1,5 @@
+public interface IControllable
+{
+    void ReleaseControl();
+    void TakeControl();
+}

@@ -1,0 +1,5 @@
+public interface IDamagable
+{
+    void Damage(DamageData damage);
+    SurfaceMaterials SurfaceMaterial { get; }
+}

@@ -1,0 +1,5 @@
+public interface IPollutionReceiver
+{
+    void AddVolume(PollutionVolume volume);
+    void RemoveVolume(PollutionVolume volume);
+}

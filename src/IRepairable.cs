@@ -1,0 +1,5 @@
+public interface IRepairable
+{
+    bool IsDamaged { get; }
+    void Repair();
+}

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: GradientColorKey. Not the engine.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+
+        public GradientColorKey(Color col, float time)
+        {
+            color = col;
+            this.time = time;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for the Unity engine: Ray. Not the engine.
+namespace UnityEngine
+{
+    public struct Ray
+    {
+        public Vector3 origin;
+        private Vector3 m_Direction;
+
+        public Ray(Vector3 origin, Vector3 direction)
+        {
+            this.origin = origin;
+            m_Direction = direction.normalized;
+        }
+
+        public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
+
+        public Vector3 GetPoint(float distance) => origin + m_Direction * distance;
+    }
+}

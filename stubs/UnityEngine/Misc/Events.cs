@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: UnityEvent and UnityAction. Not the engine.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    // The listeners live in a list so that Instantiate copies them, as Unity copies inspector wiring.
+    [Serializable]
+    public class UnityEvent
+    {
+        private List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction call) => m_Calls.Remove(call);
+        public void RemoveAllListeners() => m_Calls.Clear();
+
+        public void Invoke()
+        {
+            foreach (var call in m_Calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        private List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => m_Calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => m_Calls.Remove(call);
+        public void RemoveAllListeners() => m_Calls.Clear();
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var call in m_Calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}
