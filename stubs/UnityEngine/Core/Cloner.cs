@@ -124,6 +124,12 @@ namespace UnityEngine
             {
                 return done;
             }
+            if (value is Delegate action)
+            {
+                // A listener wired to an object inside the copied hierarchy calls the copy.
+                return Delegate.Combine(action.GetInvocationList().Select(d => d.Target is Object target && map.TryGetValue(target, out object mapped)
+                    ? Delegate.CreateDelegate(d.GetType(), mapped, d.Method) : d).ToArray());
+            }
             Type type = value.GetType();
             if (value is Array array)
             {

@@ -24,6 +24,7 @@ namespace UnityEngine
         {
             World.Clear();
             Physics.ResetState();
+            RenderSettings.ResetState();
             Input.Clear();
             Random.InitState(0);
             Time.time = 0;
