@@ -38,7 +38,6 @@ namespace UnityEngine
         public float slopeLimit = 45f;
         public float stepOffset = 0.3f;
         public float skinWidth = 0.08f;
-        public float minMoveDistance = 0.001f;
 
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
@@ -61,7 +60,7 @@ namespace UnityEngine
             Transform self = transform;
             foreach (Collider c in World.All<Collider>())
             {
-                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self))
+                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self) && !Physics.Ignores(this, c))
                 {
                     c.Refresh();
                     obstacles.Add(c);

@@ -5,10 +5,6 @@ namespace UnityEngine
 {
     public class PhysicMaterial : Object
     {
-        public float dynamicFriction = 0.6f;
-        public float staticFriction = 0.6f;
-        public float bounciness;
-
         public PhysicMaterial()
         {
         }
@@ -45,12 +41,14 @@ namespace UnityEngine
         {
             get
             {
-                for (Transform t = transform; t != null; t = t.parent)
+                for (Transform t = transform; (object)t != null; t = t.parent)
                 {
-                    Rigidbody rb = t.gameObject.GetComponent<Rigidbody>();
-                    if (rb != null)
+                    foreach (Component c in t.gameObject.components)
                     {
-                        return rb;
+                        if (c is Rigidbody rb && !rb.isDestroyed)
+                        {
+                            return rb;
+                        }
                     }
                 }
                 return null;
@@ -81,10 +79,14 @@ namespace UnityEngine
         internal void WorldBox(out Vector3 lo, out Vector3 hi)
         {
             LocalBox(out Vector3 c, out Vector3 s);
-            Transform t = transform;
-            Vector3 wc = t.TransformPoint(c);
-            Vector3 ls = t.lossyScale;
-            Vector3 e = new Vector3(Math.Abs(s.x * ls.x), Math.Abs(s.y * ls.y), Math.Abs(s.z * ls.z)) * 0.5f;
+            for (Transform t = transform; (object)t != null; t = t.parent)
+            {
+                Vector3 scale = t.localScale;
+                c = t.localPosition + t.localRotation * new Vector3(c.x * scale.x, c.y * scale.y, c.z * scale.z);
+                s = new Vector3(s.x * scale.x, s.y * scale.y, s.z * scale.z);
+            }
+            Vector3 wc = c;
+            Vector3 e = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z)) * 0.5f;
             lo = wc - e;
             hi = wc + e;
         }

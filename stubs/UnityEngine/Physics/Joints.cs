@@ -19,7 +19,6 @@ namespace UnityEngine
         public float damper = 0.2f;
         public float minDistance;
         public float maxDistance;
-        public float tolerance = 0.025f;
 
         internal void Apply()
         {

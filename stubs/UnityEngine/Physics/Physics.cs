@@ -14,6 +14,7 @@ namespace UnityEngine
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
+        private static readonly int[] ignoredLayers = new int[32];
         private static readonly List<Collider> colliders = new List<Collider>();
         private static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -106,6 +107,16 @@ namespace UnityEngine
             return found;
         }
 
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | (1 << layer2) : ignoredLayers[layer1] & ~(1 << layer2);
+            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | (1 << layer1) : ignoredLayers[layer2] & ~(1 << layer1);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & (1 << layer2)) != 0;
+
+        internal static bool Ignores(Collider a, Collider b) => (ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0;
+
         internal static bool IsUnder(Transform t, Transform root)
         {
             for (; t != null; t = t.parent)
@@ -121,6 +132,7 @@ namespace UnityEngine
         internal static void ResetState()
         {
             gravity = new Vector3(0f, -9.81f, 0f);
+            Array.Clear(ignoredLayers);
             colliders.Clear();
             bodies.Clear();
             touching.Clear();
@@ -182,7 +194,7 @@ namespace UnityEngine
         {
             foreach (Collider c in colliders)
             {
-                if (c.body == b)
+                if (ReferenceEquals(c.body, b))
                 {
                     c.WorldBox(out c.min, out c.max);
                 }
@@ -193,7 +205,7 @@ namespace UnityEngine
         {
             foreach (Collider c in colliders)
             {
-                if (c.body == b)
+                if (ReferenceEquals(c.body, b))
                 {
                     c.min += by;
                     c.max += by;
@@ -205,21 +217,19 @@ namespace UnityEngine
         {
             foreach (Collider c in colliders)
             {
-                if (c.body != b || c.isTrigger)
+                if (!ReferenceEquals(c.body, b) || c.isTrigger)
                 {
                     continue;
                 }
                 foreach (Collider o in colliders)
                 {
-                    if (o == c || o.isTrigger || o.body == b)
+                    if (c.max.x < o.min.x - Skin || o.max.x < c.min.x - Skin || c.max.y < o.min.y - Skin || o.max.y < c.min.y - Skin
+                        || c.max.z < o.min.z - Skin || o.max.z < c.min.z - Skin || o.isTrigger || ReferenceEquals(o.body, b)
+                        || ReferenceEquals(o, c) || Related(b, o) || Ignores(c, o))
                     {
                         continue;
                     }
                     Vector3 depth = Vector3.Min(c.max, o.max) - Vector3.Max(c.min, o.min);
-                    if (depth.x < -Skin || depth.y < -Skin || depth.z < -Skin || Related(b, o))
-                    {
-                        continue;
-                    }
                     if (depth.x <= Overlap || depth.y <= Overlap || depth.z <= Overlap)
                     {
                         if (touching.Contains((c, o)))
@@ -310,12 +320,9 @@ namespace UnityEngine
                 for (int j = 0; j < colliders.Count; j++)
                 {
                     Collider o = colliders[j];
-                    if (j == i || (o.isTrigger && j < i) || !o.Usable || (t.body != null && t.body == o.body))
-                    {
-                        continue;
-                    }
                     if (t.max.x <= o.min.x || o.max.x <= t.min.x || t.max.y <= o.min.y || o.max.y <= t.min.y
-                        || t.max.z <= o.min.z || o.max.z <= t.min.z || !(Moves(t) || Moves(o)))
+                        || t.max.z <= o.min.z || o.max.z <= t.min.z || j == i || (o.isTrigger && j < i)
+                        || ((object)t.body != null && ReferenceEquals(t.body, o.body)) || !o.Usable || !(Moves(t) || Moves(o)) || Ignores(t, o))
                     {
                         continue;
                     }
@@ -339,7 +346,7 @@ namespace UnityEngine
 
         private static bool Moves(Collider c)
         {
-            if (c.body != null)
+            if ((object)c.body != null)
             {
                 return true;
             }
