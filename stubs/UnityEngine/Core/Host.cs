@@ -39,9 +39,9 @@ namespace UnityEngine
             Time.frameCount++;
             Time.time += Time.Step;
             World.RunStarts();
+            SendPointerEvents();
             World.Broadcast("FixedUpdate");
             Physics.Step();
-            SendPointerEvents();
             World.RunStarts();
             World.Broadcast("Update");
             World.RunCoroutines();
