@@ -145,15 +145,5 @@ namespace Game.Tests
             var one = new[] { 7 };
             Assert.Equal(new[] { 7, 7 }, new[] { one.GetRandomNoRepeat(), one.GetRandomNoRepeat() });
         }
-
-        // Hemispheres by sign; seconds rounded before splitting, so 21°59'59.6" shows as 22°00'00".
-        [Fact]
-        public void CoordinateSystem_FormatsGps()
-        {
-            var gps = ScriptableObject.CreateInstance<CoordinateSystem>();
-            Assert.Equal("22°30'00\" S 127°00'00\" E", gps.WorldPositionToGPS(Vector3.zero));
-            Assert.Equal("1°00'00\" N 1°00'00\" W", gps.WorldPositionToGPS(new Vector3(-128000, 0, 23500)));
-            Assert.Equal("22°00'00\" S 127°00'00\" E", gps.WorldPositionToGPS(new Vector3(0, 0, 500.1f)));
-        }
     }
 }

@@ -295,6 +295,9 @@ namespace Game.Tests
             var ship = At<Rigidbody>("Ship");
             string screen = Do("wait 6", "press F3", "show");
             Assert.Contains($"Wind Direction: {wind.CurrentWindDirection}", screen);
+            var torque = wind.CurrentTorque;
+            // Turbulence turns about its own axis, not always the diagonal.
+            Assert.False(Mathf.Approximately(torque.x, torque.y) && Mathf.Approximately(torque.y, torque.z));
             Assert.True(Vector3.Angle(At<Transform>("VaneArrow").forward, wind.CurrentWindDirection) < 1);
             var drift = Vector3.ProjectOnPlane(ship.velocity, Vector3.up);
             Assert.True(Vector3.Angle(drift, Vector3.ProjectOnPlane(wind.CurrentWindDirection, Vector3.up)) < 30);
