@@ -14,17 +14,13 @@ namespace AirshipAlternate {
 
         private int currentGear;
 
-        public float CurrentOutput => outputs != null && outputs.Length > 0 ? outputs[currentGear] : 0f;
+        public float CurrentOutput => outputs[currentGear];
 
         public void Init() {
-            currentGear = outputs != null && outputs.Length > 0 ? Mathf.Clamp(startingGear, 0, outputs.Length - 1) : 0;
+            currentGear = Mathf.Clamp(startingGear, 0, outputs.Length - 1);
         }
 
         public void Update() {
-            if (outputs == null || outputs.Length == 0) {
-                return;
-            }
-
             if (Input.GetKeyDown(shiftUpKey)) {
                 currentGear = Mathf.Min(currentGear + 1, outputs.Length - 1);
             }
@@ -34,10 +30,6 @@ namespace AirshipAlternate {
         }
 
         public void MultiplyOutputs(float multiplier) {
-            if (outputs == null) {
-                return;
-            }
-
             for (int i = 0; i < outputs.Length; i++) {
                 outputs[i] *= multiplier;
             }
