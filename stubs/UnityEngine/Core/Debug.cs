@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Debug, printing its messages through the host. Not the engine.
-using System;
-
 namespace UnityEngine
 {
     public static class Debug
@@ -11,6 +9,5 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Host.Print(message?.ToString() ?? "Null");
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Host.Print($"{exception.GetType().Name}: {exception.Message}");
     }
 }

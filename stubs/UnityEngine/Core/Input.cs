@@ -45,15 +45,11 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => Down(key);
-        public static bool GetKeyUp(KeyCode key) => Up(key);
         public static bool GetButton(string buttonName) => held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => Down(buttonName);
-        public static bool GetButtonUp(string buttonName) => Up(buttonName);
-        public static bool GetMouseButton(int button) => held.Contains(button);
         public static bool GetMouseButtonDown(int button) => Down(button);
         public static bool GetMouseButtonUp(int button) => Up(button);
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float value) ? value : 0;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
     }
 
     public enum KeyCode

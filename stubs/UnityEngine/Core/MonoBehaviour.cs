@@ -11,10 +11,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => World.StartCoroutine(this, routine);
 
         public void StopCoroutine(Coroutine routine) => World.StopCoroutine(routine);
-
-        public void StopAllCoroutines() => World.StopCoroutines(this);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object

@@ -48,10 +48,5 @@ namespace UnityEngine
         {
             World.ScheduleDestroy(obj, t);
         }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            World.DestroyNow(obj);
-        }
     }
 }

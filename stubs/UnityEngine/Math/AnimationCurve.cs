@@ -20,32 +20,6 @@ namespace UnityEngine
             set => m_Keys = (value ?? new Keyframe[0]).OrderBy(k => k.time).ToArray();
         }
 
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-        {
-            float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-        }
-
-        public static AnimationCurve Constant(float timeStart, float timeEnd, float value) =>
-            new AnimationCurve(new Keyframe(timeStart, value), new Keyframe(timeEnd, value));
-
-        public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
-
-        // The new key's tangents follow the slope between its neighbours; returns its index, or -1 if the time is taken.
-        public int AddKey(float time, float value)
-        {
-            if (m_Keys.Any(k => k.time == time))
-            {
-                return -1;
-            }
-            keys = m_Keys.Append(new Keyframe(time, value)).ToArray();
-            int i = Array.FindIndex(m_Keys, k => k.time == time);
-            Keyframe a = m_Keys[Math.Max(i - 1, 0)], b = m_Keys[Math.Min(i + 1, m_Keys.Length - 1)];
-            m_Keys[i].inTangent = m_Keys[i].outTangent = b.time > a.time ? (b.value - a.value) / (b.time - a.time) : 0f;
-            return i;
-        }
-
         public float Evaluate(float time)
         {
             int n = m_Keys.Length;

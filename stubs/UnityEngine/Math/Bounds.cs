@@ -26,12 +26,7 @@ namespace UnityEngine
 
         public void Encapsulate(Bounds bounds) => SetMinMax(Vector3.Min(min, bounds.min), Vector3.Max(max, bounds.max));
 
-        public void Expand(float amount) => extents += Vector3.one * (amount * 0.5f);
-
         public bool Contains(Vector3 p) => Inside(p, min, max);
-
-        // The boxes overlap when this min lies within [b.min - size, b.max] on every axis.
-        public bool Intersects(Bounds b) => Inside(min, b.min - size, b.max);
 
         public Vector3 ClosestPoint(Vector3 p) => Vector3.Max(min, Vector3.Min(max, p));
 

@@ -121,22 +121,6 @@ namespace UnityEngine
             return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
         }
 
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float d = Dot(a, b), sign = d < 0f ? -1f : 1f;
-            d = Math.Abs(d);
-            float wa = 1f - t, wb = t;
-            if (d < 0.9995f)
-            {
-                float th = Mathf.Acos(d);
-                wa = Mathf.Sin(wa * th) / Mathf.Sin(th);
-                wb = Mathf.Sin(wb * th) / Mathf.Sin(th);
-            }
-            wb *= sign;
-            return Normalize(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b) => new(
             a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
             a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,

@@ -28,15 +28,6 @@ namespace UnityEngine
 
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Cbrt(value);
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float r = Mathf.Sqrt(value), a = Range(0f, 2f * Mathf.PI);
-                return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
-            }
-        }
-
         // Uniform over all rotations (Shoemake's method).
         public static Quaternion rotation
         {

@@ -25,7 +25,5 @@ namespace UnityEngine
             m_Triggers.TryGetValue(name, out var n);
             m_Triggers[name] = n + 1;
         }
-
-        public void ResetTrigger(string name) => m_Triggers.Remove(name);
     }
 }

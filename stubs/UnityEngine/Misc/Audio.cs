@@ -85,14 +85,6 @@ namespace UnityEngine
             playing = false;
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (enabled && gameObject.activeInHierarchy)
-            {
-                AudioClip.Sound(clip);
-            }
-        }
-
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
             AudioClip.Sound(clip);

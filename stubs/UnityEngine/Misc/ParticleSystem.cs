@@ -11,7 +11,6 @@ namespace UnityEngine
         private MinMaxCurve velocityX, velocityY, velocityZ;
 
         public bool isPlaying => playing;
-        public bool isStopped => !playing;
         public VelocityOverLifetimeModule velocityOverLifetime => new VelocityOverLifetimeModule(this);
 
         public void Play(bool withChildren = true) => playing = true;

@@ -82,15 +82,8 @@ namespace UnityEngine
     {
         private Vector3[] m_Positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, Math.Max(0, value));
-        }
-
         public Vector3[] positions => (Vector3[])m_Positions.Clone();
 
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
     }
 }

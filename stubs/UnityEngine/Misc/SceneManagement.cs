@@ -1,16 +1,10 @@
-// Stand-in for the Unity engine: SceneManager/Scene (one scene) and FormerlySerializedAs. Not the engine.
+// Stand-in for the Unity engine: SceneManager (its namespace only) and FormerlySerializedAs. Not the engine.
 using System;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = "Main" };
     }
 }
 

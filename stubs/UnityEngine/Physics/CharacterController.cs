@@ -35,9 +35,7 @@ namespace UnityEngine
         public Vector3 center = Vector3.zero;
         public float height = 2f;
         public float radius = 0.5f;
-        public float slopeLimit = 45f;
         public float stepOffset = 0.3f;
-        public float skinWidth = 0.08f;
 
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
@@ -60,7 +58,7 @@ namespace UnityEngine
             Transform self = transform;
             foreach (Collider c in World.All<Collider>())
             {
-                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self) && !Physics.Ignores(this, c))
+                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self))
                 {
                     c.Refresh();
                     obstacles.Add(c);

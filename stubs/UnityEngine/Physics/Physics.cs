@@ -8,13 +8,11 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
         private const float Skin = 0.01f;
         private const float Overlap = 1e-5f;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-        private static readonly int[] ignoredLayers = new int[32];
         private static readonly List<Collider> colliders = new List<Collider>();
         private static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         private static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
@@ -107,16 +105,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | (1 << layer2) : ignoredLayers[layer1] & ~(1 << layer2);
-            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | (1 << layer1) : ignoredLayers[layer2] & ~(1 << layer1);
-        }
-
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & (1 << layer2)) != 0;
-
-        internal static bool Ignores(Collider a, Collider b) => (ignoredLayers[a.gameObject.layer] & (1 << b.gameObject.layer)) != 0;
-
         internal static bool IsUnder(Transform t, Transform root)
         {
             for (; t != null; t = t.parent)
@@ -132,7 +120,6 @@ namespace UnityEngine
         internal static void ResetState()
         {
             gravity = new Vector3(0f, -9.81f, 0f);
-            Array.Clear(ignoredLayers);
             colliders.Clear();
             bodies.Clear();
             touching.Clear();
@@ -225,7 +212,7 @@ namespace UnityEngine
                 {
                     if (c.max.x < o.min.x - Skin || o.max.x < c.min.x - Skin || c.max.y < o.min.y - Skin || o.max.y < c.min.y - Skin
                         || c.max.z < o.min.z - Skin || o.max.z < c.min.z - Skin || o.isTrigger || ReferenceEquals(o.body, b)
-                        || ReferenceEquals(o, c) || Related(b, o) || Ignores(c, o))
+                        || ReferenceEquals(o, c) || Related(b, o))
                     {
                         continue;
                     }
@@ -322,7 +309,7 @@ namespace UnityEngine
                     Collider o = colliders[j];
                     if (t.max.x <= o.min.x || o.max.x <= t.min.x || t.max.y <= o.min.y || o.max.y <= t.min.y
                         || t.max.z <= o.min.z || o.max.z <= t.min.z || j == i || (o.isTrigger && j < i)
-                        || ((object)t.body != null && ReferenceEquals(t.body, o.body)) || !o.Usable || !(Moves(t) || Moves(o)) || Ignores(t, o))
+                        || ((object)t.body != null && ReferenceEquals(t.body, o.body)) || !o.Usable || !(Moves(t) || Moves(o)))
                     {
                         continue;
                     }

@@ -35,10 +35,7 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Rigidbody rigidbody { get; internal set; }
         public ContactPoint[] contacts { get; internal set; }
-        public int contactCount => contacts.Length;
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
         public Transform transform => gameObject.transform;
-
-        public ContactPoint GetContact(int index) => contacts[index];
     }
 }
