@@ -54,10 +54,14 @@ namespace Airship
         private void Update()
         {
 
-            // Sound is started by OnPowerOn and stopped here once throttled power reaches zero,
-            // which includes full rudder.
+            // Sound is started by OnPowerOn or when throttled power comes back, and stopped here
+            // once throttled power reaches zero, which includes full rudder.
             if (engine.ThrottledPower != 0)
             {
+                if(!audio.isPlaying)
+                {
+                    audio.Play();
+                }
                 // Volume follows throttled power in 0..1.
                 audio.volume = engine.ThrottledPower;
                 propellorRoot.Rotate(0f, 0f, propellorMaximumRotationSpeed * engine.ThrottledPower * Time.deltaTime, Space.Self);

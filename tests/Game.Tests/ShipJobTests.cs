@@ -152,9 +152,11 @@ namespace Game.Tests
         {
             MainScene();
             Sit();
-            Lever("Throttle", "0.3");
             Click("IgnitionPropulsion");
             Assert.Equal(2, Count("[sound] engine_loop"));
+            Do("wait 0.5");
+            Assert.False(At<AudioSource>("LeftEngine").isPlaying);
+            Lever("Throttle", "0.3");
             var left = At<PropulsionUnit>("LeftEngine");
             var right = At<PropulsionUnit>("RightEngine");
             var propeller = At<Transform>("LeftEngine/EngineBody/Propeller");
