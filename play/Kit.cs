@@ -14,17 +14,29 @@ namespace Play
     public static class Kit
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        public const int PlayerLayer = 8, TriggerLayer = 9, IgnorePlayerLayer = 10;
         static readonly List<object> made = new List<object>();
         public static Transform Prefabs;
 
         public static GameObject Root(string name)
         {
             made.Clear();
+            Layers();
             var root = new GameObject(name);
             root.SetActive(false);
             Prefabs = Go("Prefabs", root.transform).transform;
             Prefabs.gameObject.SetActive(false);
             return root;
+        }
+
+        // The project's layer collision matrix: the trigger layer meets only the player, the ignore-player layer never does.
+        static void Layers()
+        {
+            for (int layer = 0; layer < 32; layer++)
+            {
+                Physics.IgnoreLayerCollision(TriggerLayer, layer, layer != PlayerLayer);
+            }
+            Physics.IgnoreLayerCollision(IgnorePlayerLayer, PlayerLayer);
         }
 
         // Fills serialized fields left null as Unity's serializer would, then wakes the scene.
@@ -184,9 +196,10 @@ namespace Play
             return go;
         }
 
-        public static GameObject Trigger(string name, Transform parent, Vector3 pos, Vector3 size)
+        public static GameObject Trigger(string name, Transform parent, Vector3 pos, Vector3 size, int layer = TriggerLayer)
         {
             var go = Go(name, parent, pos);
+            go.layer = layer;
             Box(go, size, true);
             return go;
         }

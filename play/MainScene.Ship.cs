@@ -63,6 +63,7 @@ namespace Play
             Pushbutton("NavRepair", navGo.transform, V(0, 0.35f, -0.3f), "Repair Navigation", nav.Repair);
 
             var tank = Go("FuelTank", s, 1.5f, 0.4f, -1.5f);
+            tank.layer = IgnorePlayerLayer;
             Box(tank, 0.6f, 0.8f, 0.6f);
             var fuelTank = Add<FuelTank>(tank, "Data", Data(fuel, "Fuel Tank", "fuel_tank_icon"), "CanInteract", false, "fillBar", fuelBar);
             var leak = Go("FuelLeak", tank.transform, -0.4f, 0.2f, 0);
@@ -208,6 +209,7 @@ namespace Play
         static T Part<T>(string name, ItemCategory category, Vector3 size, Vector3 repairAt, params object[] fields) where T : AirshipComponent
         {
             var go = Go(name, Prefabs, 0, 500, 0);
+            go.layer = IgnorePlayerLayer;
             Box(go, size);
             Look(go, name.ToLowerInvariant());
             var part = Add<T>(go, "rigidbody", Add<Rigidbody>(go, "mass", 5f), "Data", Data(category, name, name.ToLowerInvariant() + "_icon"), "CanBeDamaged", true);

@@ -75,13 +75,13 @@ namespace Play
         static void BuildPlayer()
         {
             player = Go("Player", root);
-            player.layer = 8;
+            player.layer = PlayerLayer;
             var cc = Add<CharacterController>(player, "center", V(0, 1, 0), "height", 2f, "radius", 0.4f);
             playerCam = Go("PlayerCamera", player.transform, 0, 1.6f, 0);
-            playerCam.layer = 8;
+            playerCam.layer = PlayerLayer;
             Add<Camera>(playerCam);
             var cam = playerCam.transform;
-            int notPlayer = ~(1 << 8);
+            int notPlayer = ~(1 << PlayerLayer);
             movement = Add<PlayerMovement>(player, "controller", cc, "cameraTransform", cam, "worldCollisionMask", notPlayer, "sittingEvents", sitting);
             Add<PlayerCamera>(player, "bodyTransform", player.transform, "cameraTransform", cam, "sittingEvents", sitting);
             Add<PlayerInteraction>(player, "OriginTransform", cam, "Range", 5f, "layerMask", notPlayer, "onCameraTransformChange", cameraChange);
@@ -133,6 +133,7 @@ namespace Play
         static GameObject BatteryObject(string name, Transform parent, Vector3 pos, float charge)
         {
             var go = Go(name, parent, pos);
+            go.layer = IgnorePlayerLayer;
             Box(go, 0.3f, 0.4f, 0.3f);
             var heat = new Gradient();
             heat.SetKeys(new[] { new GradientColorKey(Color.black, 0), new GradientColorKey(Color.red, 1) },
@@ -153,15 +154,18 @@ namespace Play
         {
             BatteryObject("SpareBattery", root, V(-1, 0.2f, 2.5f), 1);
             var can = Go("FuelCan", root, 1, 0.25f, 2.5f);
+            can.layer = IgnorePlayerLayer;
             Box(can, 0.3f, 0.5f, 0.2f);
             Add<FuelCan>(can, "rigidbody", Add<Rigidbody>(can, "mass", 3f), "Data", Data(fuel, "Fuel Can", "fuel_can_icon"), "Capacity", 20f);
             Look(can, "fuel_can");
             var wrench = Go("Wrench", root, -1.8f, 0.05f, 1.2f);
+            wrench.layer = IgnorePlayerLayer;
             Box(wrench, 0.4f, 0.1f, 0.1f);
             Add<EquipableItem>(wrench, "rigidbody", Add<Rigidbody>(wrench, "mass", 1f), "Data", Data(equipment, "Wrench", "wrench_icon"));
             Look(wrench, "wrench");
             var scrapGo = Go("Scrap", root, 1.8f, 0.1f, -1.5f);
             Box(scrapGo, 0.3f, 0.2f, 0.3f);
+            Look(scrapGo, "scrap");
             Add<Scrap>(scrapGo, "scrapCount", 3, "onGainScrap", scrap);
             BatterySlot("DemoSlot", root, -2.5f, 1, 2.5f);
 
@@ -189,7 +193,7 @@ namespace Play
 
             Add<PollutionVolume>(Trigger("PollutedZone", root, V(-15, 1.5f, -4), V(6, 3, 6)), "AirPollution", 1f);
             Add<PollutionVolume>(Trigger("CleanZone", root, V(15, 1.5f, -10), V(6, 3, 6)), "AirPollution", 0f);
-            var field = Trigger("ForceField", root, V(-12, 0.5f, -10), V(4, 2, 4));
+            var field = Trigger("ForceField", root, V(-12, 0.5f, -10), V(4, 2, 4), 0);
             field.transform.rotation = Quaternion.Euler(0, 90, 0);
             Add<TriggerForce>(field, "magnitude", 20f);
             Add<Rigidbody>(Block("Crate", root, V(-12, 0.5f, -10), V(1, 1, 1), "crate"), "mass", 2f, "drag", 1f);

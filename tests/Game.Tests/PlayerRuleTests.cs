@@ -117,6 +117,16 @@ namespace Game.Tests
             Do("wait 1");
             Assert.Equal(120, air.timeLeft);
             Assert.Equal(1, air.volumeCount);
+
+            // An item dropped and picked up again inside a polluted zone leaves the player in it.
+            move.Teleport(Vector3.zero);
+            Do("aim SpareBattery", "press Interact");
+            move.Teleport(new Vector3(-15, 0, -4));
+            string play = Do("wait 0.5", "press Fire2", "wait 1", "aim SpareBattery", "press Interact", "wait 0.5");
+            Assert.DoesNotContain("Exception", play);
+            float left = air.timeLeft;
+            Do("wait 2");
+            Assert.Equal(left - 2, air.timeLeft, 0.05);
         }
 
         [Fact]

@@ -99,13 +99,10 @@ namespace Game.Tests
             Assert.Equal(1, Count("Tried to disable proxy when it's already off"));
             Assert.Equal(Vector3.zero, At("Player"));
             Assert.True(Host.Find("PlayerCamera").activeSelf);
-            Do("aim Wrench", "press Interact");
             Do(Board);
             var player = At("Player");
-            // The dropped wrench falls into the ship's volume while the proxy runs.
-            Assert.Contains("trying to start proxy when it's alread running", Do("aim LadderTop", "press Fire2", "wait 0.5"));
             proxy.Begin();
-            Assert.Equal(2, Count("trying to start proxy"));
+            Assert.Equal(1, Count("trying to start proxy when it's alread running"));
             Assert.Equal(player, At("Player"));
             Assert.False(Host.Find("PlayerCamera").activeSelf);
         }

@@ -58,7 +58,7 @@ namespace UnityEngine
             Transform self = transform;
             foreach (Collider c in World.All<Collider>())
             {
-                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self))
+                if (c.Usable && !c.isTrigger && !Physics.IsUnder(c.transform, self) && !Physics.Ignored(this, c))
                 {
                     c.Refresh();
                     obstacles.Add(c);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Physics (gravity, ray and sphere casts, the physics step with contacts, springs and triggers). Not the engine.
+// Stand-in for the Unity engine: Physics (gravity, ray and sphere casts, the physics step with contacts, springs and triggers, the layer collision matrix). Not the engine.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +19,18 @@ namespace UnityEngine
         private static HashSet<(Collider, Collider)> touchingNow = new HashSet<(Collider, Collider)>();
         private static HashSet<(Collider, Collider)> inside = new HashSet<(Collider, Collider)>();
         private static HashSet<(Collider, Collider)> insideNow = new HashSet<(Collider, Collider)>();
+        // The layer collision matrix: bit j of ignoredLayers[i] set when layers i and j do not meet.
+        private static readonly uint[] ignoredLayers = new uint[32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1] = ignore ? ignoredLayers[layer1] | 1u << layer2 : ignoredLayers[layer1] & ~(1u << layer2);
+            ignoredLayers[layer2] = ignore ? ignoredLayers[layer2] | 1u << layer1 : ignoredLayers[layer2] & ~(1u << layer1);
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & 1u << layer2) != 0;
+
+        internal static bool Ignored(Collider a, Collider b) => GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity,
             int layerMask = DefaultRaycastLayers)
@@ -212,7 +224,7 @@ namespace UnityEngine
                 {
                     if (c.max.x < o.min.x - Skin || o.max.x < c.min.x - Skin || c.max.y < o.min.y - Skin || o.max.y < c.min.y - Skin
                         || c.max.z < o.min.z - Skin || o.max.z < c.min.z - Skin || o.isTrigger || ReferenceEquals(o.body, b)
-                        || ReferenceEquals(o, c) || Related(b, o))
+                        || ReferenceEquals(o, c) || Related(b, o) || Ignored(c, o))
                     {
                         continue;
                     }
@@ -309,7 +321,7 @@ namespace UnityEngine
                     Collider o = colliders[j];
                     if (t.max.x <= o.min.x || o.max.x <= t.min.x || t.max.y <= o.min.y || o.max.y <= t.min.y
                         || t.max.z <= o.min.z || o.max.z <= t.min.z || j == i || (o.isTrigger && j < i)
-                        || ((object)t.body != null && ReferenceEquals(t.body, o.body)) || !o.Usable || !(Moves(t) || Moves(o)))
+                        || ((object)t.body != null && ReferenceEquals(t.body, o.body)) || !o.Usable || !(Moves(t) || Moves(o)) || Ignored(t, o))
                     {
                         continue;
                     }
@@ -319,9 +331,10 @@ namespace UnityEngine
                     Send(o, o.body, message, t);
                 }
             }
+            // As in Unity, a collider deactivated, disabled or destroyed inside a trigger sends no exit.
             foreach ((Collider t, Collider o) in inside)
             {
-                if (!insideNow.Contains((t, o)))
+                if (!insideNow.Contains((t, o)) && t.Usable && o.Usable)
                 {
                     Send(t, t.body, "OnTriggerExit", o);
                     Send(o, o.body, "OnTriggerExit", t);
