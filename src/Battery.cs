@@ -201,9 +201,7 @@ public class Battery : Item
     private void OnOverheat()
     {
         State = States.Overheated;
-        // The backing field is set directly, so EnergyPercentage and IsFullyChanged keep their
-        // previous values.
-        energy = 0;
+        Energy = 0;
         EnergyCapacity = 0;
 
         material.SetColor("_EmissionColor", Color.black);

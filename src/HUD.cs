@@ -56,8 +56,7 @@ public class HUD : MonoBehaviour
     void Awake()
     {
         HideInteractBox();
-        // Subscribes to static events and never unsubscribes, so a destroyed HUD stays referenced
-        // by them.
+        // Static events and event assets outlive the scene, so OnDestroy unsubscribes from them.
         PlayerInteraction.OnTargetChange += ShowInteractBox;
         PlayerInteraction.OnLooseTarget += HideInteractBox;
         sittingEvents.StandEvent += OnStand;
@@ -69,6 +68,17 @@ public class HUD : MonoBehaviour
         hintUi.SetActive(false);
         onOxygenChange.Event += OnOxygenChange;
         debugUiRoot.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        PlayerInteraction.OnTargetChange -= ShowInteractBox;
+        PlayerInteraction.OnLooseTarget -= HideInteractBox;
+        sittingEvents.StandEvent -= OnStand;
+        sittingEvents.SitEvent -= OnSit;
+        jumpJet.StartCoolDown -= ShowJumpJetCoolDown;
+        showHint.Event -= ShowHint;
+        onOxygenChange.Event -= OnOxygenChange;
     }
 
     private void OnOxygenChange(float amount)

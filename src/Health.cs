@@ -46,7 +46,7 @@ public class Health : MonoBehaviour, IDamagable
     public void OnCollisionEnter(Collision collision)
     {
         // Squared magnitudes are compared to avoid a square root.
-        if(collision.impulse.sqrMagnitude > (minimumCollisionImpulseToKill * minimumCollisionImpulseToKill))
+        if(breaksOnCollision && collision.impulse.sqrMagnitude > (minimumCollisionImpulseToKill * minimumCollisionImpulseToKill))
         {
             Die();
         }

@@ -11,11 +11,13 @@ public class PollutionVolume : MonoBehaviour
   public float AirPollution { get; private set; } = 1;
 
   private bool playerInside;
+  private int collidersInside;
 
   /// <summary>
   /// Only one receiver is tracked; a second enter before an exit is logged and ignored.
   /// </summary>
   private void OnTriggerEnter(Collider other) {
+    collidersInside++;
     if (!playerInside) {
       // The entering collider must carry an IPollutionReceiver.
       other.GetComponent<IPollutionReceiver>().AddVolume(this);
@@ -27,6 +29,10 @@ public class PollutionVolume : MonoBehaviour
   }
 
   private void OnTriggerExit(Collider other) {
+    // The receiver leaves only with the last of its colliders.
+    if (--collidersInside > 0) {
+      return;
+    }
     playerInside = false;
     other.GetComponent<IPollutionReceiver>().RemoveVolume(this);
   }

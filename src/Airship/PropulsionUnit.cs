@@ -68,7 +68,6 @@ namespace Airship
                 // waiting for a change event.
                 SetThrottle(componentSlot.Dashboard.Throttle.NormalizedValue);
                 componentSlot.Dashboard.Steering.OnChange += SetRudder;
-                SetRudder(componentSlot.Dashboard.Steering.NormalizedValue);
                 // Side is taken from the slot's local x: zero is centre, positive right, negative
                 // left.
                 if (itemSlot.transform.localPosition.x == 0)
@@ -83,6 +82,7 @@ namespace Airship
                 {
                     horizontalPosition = HorizontalPositions.Left;
                 }
+                SetRudder(componentSlot.Dashboard.Steering.NormalizedValue);
 
                 if(componentSlot.Dashboard.IgnitionPropulsion.IsOn)
                 {

@@ -63,6 +63,12 @@ namespace Game.Tests
             Do("aim SpareBattery", "press Interact", "wait 0.1");
             Assert.False(CommandReader.Find("SpareBattery").activeSelf);
             Assert.DoesNotContain("InteractText", Do("show"));
+            // After a reload only the new scene's HUD answers.
+            var staleBox = CommandReader.Find("InteractBox");
+            Host.Reset();
+            MainScene();
+            Do("aim SpareBattery");
+            Assert.False(staleBox.activeSelf);
         }
 
         [Fact]

@@ -315,13 +315,19 @@ namespace Game.Tests
         [Fact]
         public void Job31_HardHitKillsTheShipsHealth()
         {
-            MainScene();
-            Sit();
-            Assert.Equal(ShipY, Read("NavAltitude"), 2);
-            Lever("Throttle", "0.3");
-            Click("IgnitionPropulsion");
-            Do("wait 14");
-            Assert.InRange(Read("NavAltitude") - ShipY, 5, 20);
+            foreach (bool breaks in new[] { true, false })
+            {
+                Host.Reset();
+                MainScene();
+                Kit.Set(At<Health>("Ship"), "breaksOnCollision", breaks);
+                Sit();
+                Assert.Equal(ShipY, Read("NavAltitude"), 2);
+                Lever("Throttle", "0.3");
+                Click("IgnitionPropulsion");
+                Do("wait 14");
+                // Only a Health that breaks on collision dies of the hit.
+                Assert.InRange(Read("NavAltitude") - ShipY, breaks ? 5 : -0.01f, breaks ? 20 : 0.01f);
+            }
         }
     }
 }

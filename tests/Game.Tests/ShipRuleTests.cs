@@ -96,6 +96,9 @@ namespace Game.Tests
             Assert.Equal(2 * steering, At<PropulsionUnit>("LeftEngine").ThrottledPower, 3);
             Assert.Equal(1, At<PropulsionUnit>("RightEngine").ThrottledPower);
             Assert.True(At<Transform>("Ship").eulerAngles.y > 270);
+            // Refitted into the left slot while steering, the right engine is throttled back as a left one.
+            Do("press Q", "wait 0.1", "aim RightEngine", "press Interact", "aim LeftEngine", "press Interact", "aim LeftEngineSlot", "press Interact", "wait 4");
+            Assert.Equal(2 * steering, At<PropulsionUnit>("LeftEngineSlot/RightEngine").ThrottledPower, 3);
         }
 
         [Fact]

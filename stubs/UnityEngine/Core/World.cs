@@ -269,6 +269,10 @@ namespace UnityEngine
 
         private static void DestroyComponent(Component component)
         {
+            if (component is MonoBehaviour { awoken: true } destroyed)
+            {
+                Send(destroyed, "OnDestroy");
+            }
             component.isDestroyed = true;
             components.Remove(component);
             byType.Clear();
@@ -280,6 +284,10 @@ namespace UnityEngine
 
         internal static void Clear()
         {
+            foreach (var behaviour in components.OfType<MonoBehaviour>().Where(b => b.awoken).ToArray())
+            {
+                Send(behaviour, "OnDestroy");
+            }
             foreach (var go in objects)
             {
                 go.isDestroyed = true;
