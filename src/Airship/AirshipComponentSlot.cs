@@ -5,7 +5,7 @@ namespace Airship {
     /// Slot that hands fitted parts the dashboard, power manager and ship rigidbody they wire into.
     /// </summary>
     public class AirshipComponentSlot : ItemSlot {
-        [field: HeaderAttribute("Airship Specific")]
+        [field: Header("Airship Specific")]
         [field: SerializeField] public Dashboard.ControlDashboard Dashboard { get; private set; }
         [field: SerializeField] public PowerManager PowerManager { get; private set; }
         [field: SerializeField] public Rigidbody ShipRigidbody { get; private set; }

@@ -12,7 +12,7 @@ namespace Airship {
             Normal, Low, Emergency
         }
 
-        [HeaderAttribute("Airship bits")]
+        [Header("Airship bits")]
         [SerializeField] private float lowPowerThreshold = 100f;
         [SerializeField] private Dashboard.ControlDashboard dashboard;
         [SerializeField] private AudioSource heatAlarm;

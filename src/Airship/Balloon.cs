@@ -13,11 +13,11 @@ namespace Airship {
         [SerializeField] private GameObject airLeakPrefab;
         [SerializeField] private float minimumRestAltitude = -1000f;
 
-        [HeaderAttribute("Damage related")]
+        [Header("Damage related")]
         [SerializeField] private float leakOccuranceDelay = 10f;
         [SerializeField] private float collisionImpulseDamageThreshold = 1000f;
 
-        [HeaderAttribute("bouyancy stuff")]
+        [Header("bouyancy stuff")]
         [SerializeField] private float bouyancy = 10f;
         [SerializeField] private float buffer = 10f;
 

@@ -10,10 +10,10 @@ namespace Airship {
     public class FuelTank : AirshipComponent {
         public event Action<float> OnChangePercent;
         
-        [field:HeaderAttribute("DO NOT USE, it's obsolete and I've commented out critical code")]
+        [field:Header("DO NOT USE, it's obsolete and I've commented out critical code")]
         [field: SerializeField] public float MaxCapacity { get; private set; } = 100f;
 
-        [RangeAttribute(0f, 1f)]
+        [Range(0f, 1f)]
         [SerializeField] private float initialFillPercentage = 1f;
 
         [SerializeField] private Image fillBar;

@@ -7,7 +7,7 @@ namespace Airship {
     /// running.
     /// </summary>
     public class Headlight : PoweredAirshipComponent {
-        [HeaderAttribute("Light")]
+        [Header("Light")]
         [SerializeField] private Light light;
 
         protected override void Awake() {

@@ -5,7 +5,7 @@ namespace Airship {
     /// Plays its sound on each press of the dashboard horn while fitted; it draws no power.
     /// </summary>
     public class Horn : AirshipComponent {
-        [HeaderAttribute("Horn")]
+        [Header("Horn")]
         [SerializeField] private AudioSource audio;
         [SerializeField] private float radius;
         

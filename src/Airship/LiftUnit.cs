@@ -9,12 +9,12 @@ namespace Airship {
     public class LiftUnit : PoweredAirshipComponent {
         private float neutralLiftForce;
         
-        [HeaderAttribute("Lift Vars")]
+        [Header("Lift Vars")]
         [SerializeField] private Vector3 offset = new(0, 4f, 0);
         [SerializeField] private AnimationCurve energyConsumptionCurve;
         [SerializeField] private AnimationCurve liftMultiplierCurve;
         
-        [HeaderAttribute("Audio")]
+        [Header("Audio")]
         [SerializeField] private AudioClip powerOffSound;
         
         private float currentLiftForce;

@@ -8,13 +8,13 @@ namespace AirshipAlternate {
     /// </summary>
     public class Airship : MonoBehaviour, IControllable {
         [SerializeField] private new Rigidbody rigidbody;
-        [HeaderAttribute("this will be multiplied by gravity & mass")]
+        [Header("this will be multiplied by gravity & mass")]
         [SerializeField] private Vector2 liftRange = new Vector2(1f, 10f);
         [SerializeField] private GearBox liftGearBox;
         [SerializeField] private GearBox thrustGearBox;
         [SerializeField] private float maximumTurningTorque = 10f;
         [SerializeField] private float collisionImpulseDamageThreshold = 100f;
-        [TooltipAttribute("Rate at which steering returns to forward. 0.1 would mean it takes 10 seconds from full left")]
+        [Tooltip("Rate at which steering returns to forward. 0.1 would mean it takes 10 seconds from full left")]
         [SerializeField] private float steeringZeroingRate = .1f;
         [SerializeField] private float stabilization = .5f;
         
