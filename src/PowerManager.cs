@@ -150,7 +150,7 @@ public class PowerManager : MonoBehaviour
     }
 
     // Energy is split evenly among only the batteries that can take charge.
-    float amountPerBattery = amount / (float)canChargeCounter;
+    float amountPerBattery = amount / canChargeCounter;
     float energy = 0;
 
     foreach (Battery battery in batteries) {

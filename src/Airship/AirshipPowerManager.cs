@@ -19,7 +19,7 @@ namespace Airship {
 
         public Action<bool> OnLowEnergyStateChange;
 
-        private AirshipPowerManager.Modes mode;
+        private Modes mode;
         
         private int heatWarningCount;
         /// <summary>

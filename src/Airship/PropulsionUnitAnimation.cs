@@ -25,7 +25,7 @@ namespace Airship
         private void Awake()
         {
             // Random start angle so several propellers are not in step.
-            propellorRoot.localRotation = Quaternion.Euler(0f, 0f, (float)Random.Range(0, 360));
+            propellorRoot.localRotation = Quaternion.Euler(0f, 0f, Random.Range(0, 360));
             engineRotationNoise.Init();
             engine.OnPowerOn += OnPowerOn;
             engine.OnDamaged += OnDamaged;
