@@ -27,13 +27,13 @@ public class Battery : Item
             EnergyPercentage = energy / EnergyCapacity;
             // Exact float equality holds at full charge because AddEnergy clamps to exactly
             // EnergyCapacity.
-            IsFullyChanged = energy == EnergyCapacity;
+            IsFullyCharged = energy == EnergyCapacity;
         }
     }
 
     public float EnergyPercentage { get; private set; }
-    public bool IsFullyChanged { get; private set; }
-    public bool CanBeCharged => State == States.Functional && !IsFullyChanged;
+    public bool IsFullyCharged { get; private set; }
+    public bool CanBeCharged => State == States.Functional && !IsFullyCharged;
 
     [SerializeField] private AudioClip overheatSound;
 

@@ -58,7 +58,7 @@ public class HUD : MonoBehaviour
         HideInteractBox();
         // Static events and event assets outlive the scene, so OnDestroy unsubscribes from them.
         PlayerInteraction.OnTargetChange += ShowInteractBox;
-        PlayerInteraction.OnLooseTarget += HideInteractBox;
+        PlayerInteraction.OnLoseTarget += HideInteractBox;
         sittingEvents.StandEvent += OnStand;
         sittingEvents.SitEvent += OnSit;
         // The bar starts empty; each cooldown runs it from full back down to zero.
@@ -73,7 +73,7 @@ public class HUD : MonoBehaviour
     void OnDestroy()
     {
         PlayerInteraction.OnTargetChange -= ShowInteractBox;
-        PlayerInteraction.OnLooseTarget -= HideInteractBox;
+        PlayerInteraction.OnLoseTarget -= HideInteractBox;
         sittingEvents.StandEvent -= OnStand;
         sittingEvents.SitEvent -= OnSit;
         jumpJet.StartCoolDown -= ShowJumpJetCoolDown;

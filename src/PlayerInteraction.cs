@@ -15,7 +15,7 @@ public class PlayerInteraction : MonoBehaviour
   /// Static, so every PlayerInteraction instance raises the same events.
   /// </summary>
   public static event Action<IInteractive> OnTargetChange;
-  public static event Action OnLooseTarget;
+  public static event Action OnLoseTarget;
 
   private IInteractive target;
   private IInteractive targetLastFrame;
@@ -46,11 +46,11 @@ public class PlayerInteraction : MonoBehaviour
       if (target != null && target != targetLastFrame) {
         OnTargetChange?.Invoke(target);
       } else if (target == null) {
-        OnLooseTarget?.Invoke();
+        OnLoseTarget?.Invoke();
       }
         
     } else if (targetLastFrame != null) {
-      OnLooseTarget?.Invoke();
+      OnLoseTarget?.Invoke();
     }
 
     targetLastFrame = target;

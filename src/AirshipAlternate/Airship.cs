@@ -84,7 +84,7 @@ namespace AirshipAlternate {
                 rigidbody.AddRelativeTorque(0, maximumTurningTorque * steering, 0, ForceMode.Force);
             }
 
-            Stablization();
+            Stabilization();
 
             // Horizontal velocity only; LandSpeed reads this, so it lags by at most one physics
             // step.
@@ -92,7 +92,7 @@ namespace AirshipAlternate {
             velocityFlat.y = 0;
         }
 
-        private void Stablization() {
+        private void Stabilization() {
             // Rotation that would bring the ship's up axis back to world up; the torque grows with
             // the tilt angle in degrees.
             Quaternion q = Quaternion.FromToRotation(rigidbody.transform.up, Vector3.up);

@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.False(b.TryRemoveEnergy(70));
             Assert.Equal(70, b.Energy, 3);
             b.AddEnergy(50);
-            Assert.True(b.IsFullyChanged);
+            Assert.True(b.IsFullyCharged);
             Assert.Equal(60, b.Heat, 3);
             Do("aim SpareBattery", "press Interact", "wait 10", "press Fire2");
             Assert.Equal(50, b.Heat, 0.2);
